@@ -1,0 +1,10 @@
+namespace SelbeRix.UI
+{
+    public enum ViewType
+    {
+        Screen,
+        Dialog,
+        Hud,
+        None,
+    }
+}
