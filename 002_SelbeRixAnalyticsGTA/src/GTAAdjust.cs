@@ -70,6 +70,7 @@ namespace SelbeRix.Analytics.GTA
 			if (null != GTAAdjust)
 			{
 				GTAAdjust.Init();
+				GDPRObserverService.AddGDPRObserver(new GTAObserver());
 			}
 			else
 			{
