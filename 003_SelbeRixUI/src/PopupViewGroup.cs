@@ -8,7 +8,7 @@ namespace SelbeRix.UI
     {
         internal string key;
         internal ModalOverlay overlay;
-        internal UIView view;
+        internal UIViewBase view;
         /// <summary>
         /// Defaults to modal, but the constructor always overwrites it.
         /// </summary>
@@ -19,7 +19,7 @@ namespace SelbeRix.UI
         internal string openEffectTag;
         internal string closeEffectTag;
 
-        internal PopupViewGroup(string key, bool isModal, UIView view)
+        internal PopupViewGroup(string key, bool isModal, UIViewBase view)
         {
             this.key = key;
             this.isModal = isModal;
