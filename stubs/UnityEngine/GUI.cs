@@ -69,7 +69,6 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
         UpperCenter,
     }
 }
