@@ -73,10 +73,10 @@ namespace UnityEngine
                 go.Attach(copy);
                 map[component] = copy;
             }
+            // Attached without waking: Awake runs once the whole copy and its references are done.
             go.transform.children = new List<Transform>();
-            go.transform.parentTransform = null;
-            if (parent != null)
-                go.transform.SetParent(parent);
+            go.transform.parentTransform = parent;
+            parent?.children.Add(go.transform);
             foreach (Transform child in source.transform.children)
                 CloneHierarchy(child.gameObject, go.transform, map);
             return go;
