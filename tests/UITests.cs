@@ -123,15 +123,20 @@ namespace SelbeRix.Tests
             Assert.Empty(ChildNames(popup));
 
             manager.PopupDialog("Confirm");
+            manager.PopupDialog("Confirm");
             DialogView top = manager.PopupDialog("Confirm");
             Settle();
             manager.CloseTopDialog();
             Settle();
-            Assert.Equal(1, manager.GetDialogCount());
             Assert.True(top == null);
+            Assert.Equal(new[] { "Confirm_3", "ModalOverlay", "Confirm_4" }, ChildNames(popup));
             manager.CloseAllDialog();
             Settle();
             Assert.Equal(0, manager.GetDialogCount());
+            Assert.Empty(ChildNames(popup));
+            manager.PopupDialog("Confirm");
+            Settle();
+            Assert.Equal(new[] { "ModalOverlay", "Confirm_6" }, ChildNames(popup));
         }
 
         [Fact]
@@ -192,10 +197,11 @@ namespace SelbeRix.Tests
             ViewManager manager = NewScene();
             Transform popup = manager.GetLayer(LayerName.Popup);
             manager.PopupMessage("first", "One");
-            Host.RunFrames();
             ViewManager.ShowMessage("second");
             Host.RunFrames();
-            Assert.Equal(1, popup.childCount);
+            ViewManager.ShowMessage("third");
+            Host.RunFrames();
+            Assert.Equal(new[] { "Message_1" }, ChildNames(popup));
             Assert.Equal("One", popup.GetChild(0).Find("Title").GetComponent<Text>().text);
             Assert.Equal("first", popup.GetChild(0).Find("Message").GetComponent<Text>().text);
 
@@ -203,6 +209,9 @@ namespace SelbeRix.Tests
             Host.RunFrames();
             Assert.Equal(new[] { "Message_2" }, ChildNames(popup));
             Assert.Equal("second", popup.GetChild(0).Find("Message").GetComponent<Text>().text);
+            popup.GetChild(0).Find("Button").GetComponent<Button>().onClick.Invoke();
+            Host.RunFrames();
+            Assert.Equal("third", popup.GetChild(0).Find("Message").GetComponent<Text>().text);
             popup.GetChild(0).Find("Button").GetComponent<Button>().onClick.Invoke();
             Host.RunFrames();
             Assert.Equal(0, popup.childCount);

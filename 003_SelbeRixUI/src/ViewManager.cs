@@ -680,9 +680,9 @@ namespace SelbeRix.UI
                     var overlayRtrans = modalGroup.overlay.GetComponent<RectTransform>();
                     this._popupSorter.SetSortingOrder(overlayRtrans, modalGroup.sortingOrder);
                     int index = this._popupSorter.LayerNaturalIndexOf(modalGroup.view.rectTransform);
-                    // Puts the shared overlay directly below the top modal dialog. When that
-                    // dialog is at index 0 the overlay shares index 0.
-                    int overlayIndex = index == 0 ? 0 : index - 1;
+                    // Puts the shared overlay directly below the top modal dialog. When the overlay
+                    // stands before that dialog, taking it out first moves the dialog down one.
+                    int overlayIndex = this._popupSorter.LayerNaturalIndexOf(overlayRtrans) < index ? index - 1 : index;
                     this._popupSorter.SetLayerNaturalIndex(overlayRtrans, overlayIndex);
                     this._popupSorter.Sort();
                 }
@@ -816,12 +816,12 @@ namespace SelbeRix.UI
         {
             yield return 1;
 
-            if (dlgGroup.isModal)
+            if (dlgGroup.isModal && dlgGroup.overlay != null)
             {
-                // When this dialog is the last modal one, the overlay leaves with it; otherwise
-                // the overlay is handed down to the modal dialog below.
-                int modalCount = this.GetModalDialogCount();
-                if (modalCount < 2)
+                // The overlay is handed down to the highest modal dialog that stays open, or
+                // leaves with this dialog when none stays open.
+                var nextModalGroup = this.dialogList.LastOrDefault((PopupViewGroup g) => g.isModal && !g.isClosing);
+                if (nextModalGroup == null)
                 {
                     dlgGroup.overlay.Exit((ModalOverlay o) =>
                     {
@@ -832,10 +832,6 @@ namespace SelbeRix.UI
                 }
                 else
                 {
-                    // Takes the second highest modal group, on the assumption that the dialog
-                    // closing now is the topmost modal one. Closing a lower modal dialog passes
-                    // the overlay to a different group.
-                    var nextModalGroup = this.GetModalDialogGroup(modalCount - 2);
                     nextModalGroup.overlay = dlgGroup.overlay;
                     dlgGroup.overlay = null;
                 }
@@ -1255,9 +1251,11 @@ namespace SelbeRix.UI
         /// </summary>
         private List<MessageData> stackedMessageList = new List<MessageData>();
         private List<MessageView> messageViewList = new List<MessageView>();
+        private bool _messageOpening = false;
 
         private System.Collections.IEnumerator FinishPopupMessage(MessageData msgData)
         {
+            this._messageOpening = true;
             yield return 1;
 
             // Message boxes are never cached, because the close callback calls CloseView without
@@ -1266,6 +1264,7 @@ namespace SelbeRix.UI
             this._popupSorter.RegisterChild(msgView.rectTransform, PopupSortingLayer.Message, 0);
             this._popupSorter.Sort();
             this.messageViewList.Add(msgView);
+            this._messageOpening = false;
             msgView.OnLoad(null);
             msgView.Show(msgData.msg, msgData.title, msgData.args, (string msgName) =>
             {
@@ -1288,9 +1287,8 @@ namespace SelbeRix.UI
         public void PopupMessage(string msg, string title = null, object args = null)
         {
             var msgd = new MessageData(msg, title, args);
-            // This check runs before the coroutine adds the view, so two calls in the same frame
-            // both see an empty list and both open at once.
-            if (this.messageViewList.Count > 0)
+            // A message still opening counts as shown, so a second call in the same frame waits.
+            if (this.messageViewList.Count > 0 || this._messageOpening)
                 this.stackedMessageList.Add(msgd);
             else
                 this.StartCoroutine(FinishPopupMessage(msgd));
