@@ -24,9 +24,9 @@ namespace SelbeRix.Tests
         public void InitAppliesConsentAndPreloadsOncePerTag()
         {
             AppService.SetGdpr(true, true);
-            Assert.Equal(new[] { "SetGdpr False", "Fetch interstitial i1", "Fetch interstitial i2", "Fetch rewardVideo r1" },
+            Assert.Equal(new[] { "SetGdpr True", "Fetch interstitial i1", "Fetch interstitial i2", "Fetch rewardVideo r1" },
                          Init(true, false).Calls);
-            Assert.Equal(new[] { "SetGdpr False", "Fetch interstitial ", "Fetch rewardVideo " }, Init(false, false).Calls);
+            Assert.Equal(new[] { "SetGdpr True", "Fetch interstitial ", "Fetch rewardVideo " }, Init(false, false).Calls);
         }
 
         [Fact]
@@ -128,13 +128,13 @@ namespace SelbeRix.Tests
         }
 
         [Fact]
-        public void ConsentChangeReachesTheClientInverted()
+        public void ConsentChangeReachesTheClient()
         {
             StandInAdClient client = Init(false, false);
             AppService.SetGdpr(false, true);
-            Assert.Equal("SetGdpr True", client.Calls[client.Calls.Count - 1]);
-            AppService.SetGdpr(true, true);
             Assert.Equal("SetGdpr False", client.Calls[client.Calls.Count - 1]);
+            AppService.SetGdpr(true, true);
+            Assert.Equal("SetGdpr True", client.Calls[client.Calls.Count - 1]);
         }
     }
 }

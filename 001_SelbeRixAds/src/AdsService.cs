@@ -89,9 +89,7 @@ namespace SelbeRix.Ads {
             // true: Using generic ads.
             // false: Using limited ads.
             if(adClient != null) {
-                // The flag is inverted on purpose: consent open (true) means generic ads, so the
-                // client receives false, and closed consent sends true for limited ads.
-                adClient.SetGdpr(!isOpen);
+                adClient.SetGdpr(isOpen);
             }
         }
 
