@@ -34,6 +34,7 @@ namespace SelbeRix.Tests
 
             Host.RunFrames();
             Assert.Empty(ran);
+            Assert.Equal(TextAnchor.UpperLeft, GUI.skin.GetStyle("Label").alignment);
             Host.Click(new Vector2(x, 640));
             Host.RunFrames();
             Assert.Equal(new[] { expected }, ran);

@@ -65,9 +65,7 @@ namespace SelbeRix.Utils
             int wDialogCenter = (Screen.width - wHeight) / 2;
 
             //styles
-            GUIStyle styleCenter = GUI.skin.GetStyle("Label");
-            // This changes the shared skin's Label style, so every later label in the skin is
-            // centered too.
+            GUIStyle styleCenter = new GUIStyle(GUI.skin.GetStyle("Label"));
             styleCenter.alignment = TextAnchor.UpperCenter;
 
             GUI.Box(new Rect(wDialogCenter, hDialogCenter, wHeight, hHeight), "");

@@ -89,9 +89,7 @@ namespace SelbeRix.Utils
             int left        = (Screen.width - length) / 2;
 
             // This the title.
-            GUIStyle labelStyle = GUI.skin.GetStyle("Label");
-            // This changes the shared skin's Label style, so every later label in the frame is
-            // centred too.
+            GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
             labelStyle.alignment = TextAnchor.UpperCenter;
             GUI.Box(new Rect(left, top, length, height), "");
             GUILayout.BeginArea(new Rect(left, top, length, height));

@@ -74,8 +74,7 @@ namespace SelbeRix.Utils
             int wDialogCenter = (Screen.width - wHeight) / 2;
 
             //styles
-            GUIStyle styleCenter = GUI.skin.GetStyle("Label");
-            // Alters the shared skin's Label style for every later label as well.
+            GUIStyle styleCenter = new GUIStyle(GUI.skin.GetStyle("Label"));
             styleCenter.alignment = TextAnchor.UpperCenter;
 
             GUI.Box(new Rect(wDialogCenter, hDialogCenter, wHeight, hHeight), "");

@@ -65,10 +65,20 @@ namespace UnityEngine
     public class GUIStyle
     {
         public TextAnchor alignment;
+
+        public GUIStyle()
+        {
+        }
+
+        public GUIStyle(GUIStyle other)
+        {
+            alignment = other.alignment;
+        }
     }
 
     public enum TextAnchor
     {
+        UpperLeft,
         UpperCenter,
     }
 }
