@@ -72,6 +72,12 @@ namespace SelbeRix.Tests
             Settle();
             Assert.Same(home, manager.currentScreen);
             Assert.True(shop == null);
+
+            // Home again while it shows: a view of its own, not the one leaving for the cache.
+            manager.GoToScreen("Home", "@none", "none");
+            Settle();
+            Assert.NotSame(home, manager.currentScreen);
+            Assert.True(manager.currentScreen.gameObject.activeSelf);
         }
 
         [Fact]
@@ -167,6 +173,7 @@ namespace SelbeRix.Tests
             ViewManager manager = NewScene();
             Settle();
             manager.ShowLoadingBar(0.5f);
+            manager.ShowLoadingBar(0.5f);
             UIViewBase bar = manager.loadingBar;
             Host.PressKey(KeyCode.Escape);
             Host.RunFrames();
@@ -178,6 +185,7 @@ namespace SelbeRix.Tests
             Host.RunFrames();
             Assert.False(manager.loadingBarShown);
             Assert.False(bar.gameObject.activeSelf);
+            Assert.Equal(0, manager.GetLayer(LayerName.Popup).childCount);
 
             manager.ShowLoadingBar(0.5f);
             Assert.Same(bar, manager.loadingBar);
@@ -269,6 +277,8 @@ namespace SelbeRix.Tests
             sorter.Sort();
             Assert.Equal(1, sorter.GetChildCount(PopupSortingLayer.Dialog));
 
+            sorter.RestoreChild(message);
+            sorter.RegisterChild(message, PopupSortingLayer.Message);
             sorter.RestoreChild(message);
             Assert.Same(other, message.parent);
             sorter.UnregisterChild(hudA);

@@ -86,6 +86,8 @@ namespace SelbeRix.UI
                 }
 
                 item.order = order;
+                // A restored item gets the parent it was restored to, so the next restore works.
+                if (item.oldParent == null) item.oldParent = target.parent;
             }
             else
             {

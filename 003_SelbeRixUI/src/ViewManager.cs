@@ -300,10 +300,12 @@ namespace SelbeRix.UI
 
         private T AddViewToLayer<T>(RectTransform layer, string typeString, string tmplName, float initAlpha = 1) where T : UIViewBase
         {
-            // A cached instance is reused as it is and is never removed from the dictionary, so a
-            // second show of the same template while the first is visible returns the same object.
+            // A cached instance is reused as it is and leaves the dictionary while shown, so a
+            // second show of the same template while the first is visible builds its own view.
             var view = this.GetViewFromCached(typeString, tmplName) as T;
-            if (view == null)
+            if (view != null)
+                this.cacheViews.Remove(typeString + "." + tmplName);
+            else
             {
                 var tmpl = this.GetViewTemplate(tmplName);
                 // A missing template or a template with no object gives null, and the callers
@@ -1219,7 +1221,9 @@ namespace SelbeRix.UI
         /// <param name="cancelTime">time after that user could close it by clicking</param>
         public void ShowLoadingBar(float cancelTime = 8, bool allowAndroidBackCancelDirectly = false)
         {
-            this.loadingBar = this.AddViewToLayer<UILoadingBar>(this.GetLayer(LayerName.Popup), LOADINGBAR_TMPL_NAME, LOADINGBAR_TMPL_NAME, 1);
+            // A bar already shown is loaded again with the new arguments rather than doubled.
+            if (!this._loadingBarShown)
+                this.loadingBar = this.AddViewToLayer<UILoadingBar>(this.GetLayer(LayerName.Popup), LOADINGBAR_TMPL_NAME, LOADINGBAR_TMPL_NAME, 1);
             // Set so that the loading bar stays interactable while the rest of the UI is disabled.
             this.loadingBar.ignoreParentInteractable = true;       
             this._popupSorter.RegisterChild(this.loadingBar.rectTransform, PopupSortingLayer.Loading, 0);
