@@ -22,7 +22,7 @@ namespace SelbeRix.Utils
 
         private Vector2 scrollPosition;
         
-        public void Init(int mMGuiId, string title, string message, Dictionary<string, System.Action> actions)
+        public void Init(int guiId, string title, string message, Dictionary<string, System.Action> actions)
         {
             // Null or empty actions leave the dialog uninitialized, so OnGUI draws nothing and it
             // never asks to close.
@@ -31,7 +31,7 @@ namespace SelbeRix.Utils
                 return;
             }
             
-			mGuiId = mMGuiId;
+			mGuiId = guiId;
             alertTitle = title;
             alertMessage = message;
             
@@ -57,19 +57,19 @@ namespace SelbeRix.Utils
             GUI.depth = -1 * mGuiId;
 
             //Size of the window
-            int wHeight = Screen.width * 4 / 5;
+            int wWidth = Screen.width * 4 / 5;
             int hHeight = Screen.height / 4;
 
             //center window
             int hDialogCenter = (Screen.height - hHeight) / 2;
-            int wDialogCenter = (Screen.width - wHeight) / 2;
+            int wDialogCenter = (Screen.width - wWidth) / 2;
 
             //styles
             GUIStyle styleCenter = new GUIStyle(GUI.skin.GetStyle("Label"));
             styleCenter.alignment = TextAnchor.UpperCenter;
 
-            GUI.Box(new Rect(wDialogCenter, hDialogCenter, wHeight, hHeight), "");
-            GUILayout.BeginArea(new Rect(wDialogCenter, hDialogCenter, wHeight, hHeight));
+            GUI.Box(new Rect(wDialogCenter, hDialogCenter, wWidth, hHeight), "");
+            GUILayout.BeginArea(new Rect(wDialogCenter, hDialogCenter, wWidth, hHeight));
 
             GUILayout.Label(alertTitle, styleCenter);
             GUILayout.Space(5);
@@ -86,11 +86,11 @@ namespace SelbeRix.Utils
             // == End text area ==
             GUILayout.EndArea();
 
-            int buttonWidthSingle = wHeight / 2;
+            int buttonWidthSingle = wWidth / 2;
             int buttonHeightSingle = (hHeight / 4);
             // The button is half the box wide, flush with its right and bottom edges; on a
             // 1000x800 screen it is 400x50 at x=500, y=450.
-            int buttonXCancelSingle = wDialogCenter + wHeight - buttonWidthSingle;
+            int buttonXCancelSingle = wDialogCenter + wWidth - buttonWidthSingle;
             int buttonYSingle = (hDialogCenter + hHeight) - buttonHeightSingle;
 
             if (GUI.Button(new Rect(buttonXCancelSingle, buttonYSingle, buttonWidthSingle, buttonHeightSingle), alertCancelLabel))

@@ -41,7 +41,7 @@ namespace SelbeRix.Utils
         bool            shouldCloseWindow       = false;
 
         public void Init(
-            int mMGuiId,
+            int guiId,
             string title,
             string message,
             Dictionary<string, System.Action> actions)
@@ -53,7 +53,7 @@ namespace SelbeRix.Utils
                 return;
             }
 
-            mGuiId              = mMGuiId;
+            mGuiId              = guiId;
             alertTitle          = title;
             alertMessage        = message;
             // Keys and values are taken by position: the first entry is cancel, the second ok, the
@@ -83,16 +83,16 @@ namespace SelbeRix.Utils
 
             // The box is 4/5 of the screen wide and 1/4 high, centred; at 1920x1080 that is
             // 1536x270 at (192, 405).
-            int length      = Screen.width * 4 / 5;
+            int width       = Screen.width * 4 / 5;
             int height      = Screen.height / 4;
             int top         = (Screen.height - height) / 2;
-            int left        = (Screen.width - length) / 2;
+            int left        = (Screen.width - width) / 2;
 
             // This the title.
             GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
             labelStyle.alignment = TextAnchor.UpperCenter;
-            GUI.Box(new Rect(left, top, length, height), "");
-            GUILayout.BeginArea(new Rect(left, top, length, height));
+            GUI.Box(new Rect(left, top, width, height), "");
+            GUILayout.BeginArea(new Rect(left, top, width, height));
 
             // Set title text of the message box.
             GUILayout.Label(alertTitle, labelStyle);
@@ -112,13 +112,11 @@ namespace SelbeRix.Utils
 
             // Buttons are a third of the box wide and a quarter high: ok at the left edge, cancel
             // at the right, neutral centred, all on the bottom strip.
-            int width   = length / 3;
-            int offset  = height / 4;
+            int buttonWidth     = width / 3;
+            int buttonHeight    = height / 4;
+            int buttonTop       = top + height - buttonHeight;
             // This is ok button.
-            int leftC   = left;
-            int topC    = top + height - offset;
-
-            if (GUI.Button(new Rect(leftC, topC, width, offset), alertOkLabel))
+            if (GUI.Button(new Rect(left, buttonTop, buttonWidth, buttonHeight), alertOkLabel))
             {
                 if (alertActionOk != null)
                 {
@@ -130,13 +128,10 @@ namespace SelbeRix.Utils
                 shouldCloseWindow = true;
             }
 
-            int widthC  = length / 3;
-            int offsetC = height / 4;
             // This is cancel button.
-            int leftCC  = left + length - widthC;
-            int topCC   = top + height - offsetC;
+            int leftCancel      = left + width - buttonWidth;
 
-            if (GUI.Button(new Rect(leftCC, topCC, widthC, offsetC), alertCancelLabel))
+            if (GUI.Button(new Rect(leftCancel, buttonTop, buttonWidth, buttonHeight), alertCancelLabel))
             {
                 if (alertActionCancel != null)
                 {
@@ -146,14 +141,10 @@ namespace SelbeRix.Utils
                 shouldCloseWindow = true;
             }
 
-            int widthO  = length / 3;
-            int offsetO = height / 4;
-
             // This is neutral button.
-            int leftO   = left + length / 2 - widthO / 2;
-            int topO    = top + height - offsetO;
+            int leftNeutral     = left + width / 2 - buttonWidth / 2;
 
-            if (GUI.Button(new Rect(leftO, topO, widthO, offsetO), alertNeutralLabel))
+            if (GUI.Button(new Rect(leftNeutral, buttonTop, buttonWidth, buttonHeight), alertNeutralLabel))
             {
                 if (alertActionNeutral != null)
                 {

@@ -27,7 +27,7 @@ namespace SelbeRix.Utils
         private Vector2 scrollPosition;
 
         public void Init(
-            int mMGuiId,
+            int guiId,
             string title, string message, 
             Dictionary<string, System.Action> actions)
         {
@@ -38,7 +38,7 @@ namespace SelbeRix.Utils
                 return;
             }
             
-			mGuiId = mMGuiId;
+			mGuiId = guiId;
             alertTitle = title;
             alertMessage = message;
             
@@ -66,19 +66,19 @@ namespace SelbeRix.Utils
             GUI.depth = -1 * mGuiId;
 
             //Size of the window
-            int wHeight = Screen.width * 4 / 5;
+            int wWidth = Screen.width * 4 / 5;
             int hHeight = Screen.height / 4;
 
             //center window
             int hDialogCenter = (Screen.height - hHeight) / 2;
-            int wDialogCenter = (Screen.width - wHeight) / 2;
+            int wDialogCenter = (Screen.width - wWidth) / 2;
 
             //styles
             GUIStyle styleCenter = new GUIStyle(GUI.skin.GetStyle("Label"));
             styleCenter.alignment = TextAnchor.UpperCenter;
 
-            GUI.Box(new Rect(wDialogCenter, hDialogCenter, wHeight, hHeight), "");
-            GUILayout.BeginArea(new Rect(wDialogCenter, hDialogCenter, wHeight, hHeight));
+            GUI.Box(new Rect(wDialogCenter, hDialogCenter, wWidth, hHeight), "");
+            GUILayout.BeginArea(new Rect(wDialogCenter, hDialogCenter, wWidth, hHeight));
 
             GUILayout.Label(alertTitle, styleCenter);
             GUILayout.Space(5);
@@ -93,11 +93,11 @@ namespace SelbeRix.Utils
 
             GUILayout.EndArea();
 
-            int buttonWidth = wHeight / 2;
+            int buttonWidth = wWidth / 2;
             int buttonHeight = (hHeight / 4);
             int buttonXOk = wDialogCenter;
             // OK sits on the left half and cancel on the right, both along the box's bottom edge.
-            int buttonXCancel = wDialogCenter + wHeight - buttonWidth;
+            int buttonXCancel = wDialogCenter + wWidth - buttonWidth;
             int buttonY = (hDialogCenter + hHeight) - buttonHeight;
 
             // Each button runs its callback and then marks the dialog for closing; both are

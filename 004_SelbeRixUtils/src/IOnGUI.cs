@@ -8,7 +8,7 @@ namespace SelbeRix.Utils
     /// </summary>
     public interface IOnGUI
     {
-        void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions);
+        void Init(int guiId, string title, string message, Dictionary<string, Action> actions);
 
         void OnGUI();
 
