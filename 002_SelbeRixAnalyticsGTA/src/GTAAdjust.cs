@@ -60,10 +60,10 @@ namespace SelbeRix.Analytics.GTA
 
 		public static void InitAdjust()
 		{
-            string str = "SelbeRix.External.GTAAdjust";
+            string adjustTypeName = "SelbeRix.External.GTAAdjust";
 			// Resolved by name at runtime, so no compile-time reference to the tracker is needed.
 			// A missing type leaves GTAAdjust null, and every member below then does nothing.
-			Type adjustType = Assembly.Load("Assembly-CSharp").GetType(str);
+			Type adjustType = Assembly.Load("Assembly-CSharp").GetType(adjustTypeName);
 			// The type needs a public parameterless constructor, and the cast throws if it does
 			// not implement IGTAAdjust.
 			GTAAdjust = null == adjustType ? null : (IGTAAdjust)Activator.CreateInstance(adjustType);
@@ -74,7 +74,7 @@ namespace SelbeRix.Analytics.GTA
 			}
 			else
 			{
-                Debugger.LogWarningFormat(logTag, "{0} not found.", str);
+                Debugger.LogWarningFormat(logTag, "{0} not found.", adjustTypeName);
 			}
 		}
 
