@@ -5,7 +5,7 @@ namespace SelbeRix.UI
         /// <summary>
         /// Negative so it sorts below Screen and Popup.
         /// </summary>
-        Cache = -1 * 100,
+        Cache = -100,
         Screen = 1,
         Popup = 2,
     }

@@ -35,16 +35,14 @@ namespace SelbeRix.UI{
 			if(bgImage!=null){
 				// Channels are written as 0–255 values scaled to the 0–1 range, e.g. 244/255 ≈
 				// 0.957.
-				Color color = new Color(244f/255f,231f/255f,180f/255f);
-				bgImage.color = color;
+				bgImage.color = new Color(244f/255f,231f/255f,180f/255f);
 			}
 		}
 		
 		void OnItemDeselect(){
 			if(bgImage!=null){
 				// White leaves the sprite's own colors unchanged, clearing the selection tint.
-				Color color = new Color(1f,1f,1f);
-				bgImage.color = color;
+				bgImage.color = Color.white;
 			}
 		}
 

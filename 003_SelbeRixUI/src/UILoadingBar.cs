@@ -12,7 +12,7 @@ namespace SelbeRix.UI
     public class UILoadingBar : UIViewBase
     {
         private float _cancelTime;
-        private bool _allowAdrbackCancelDirectly;
+        private bool _allowAndroidBackCancelDirectly;
         private float _shownTime;
 
         private void Awake()
@@ -25,7 +25,7 @@ namespace SelbeRix.UI
             base.OnLoad(args);
             var loadArgs = (Dictionary<string, object>)args;
             _cancelTime = (float)loadArgs["cancelTime"];
-            _allowAdrbackCancelDirectly = (bool)loadArgs["allowAdrbackCancelDirectly"];
+            _allowAndroidBackCancelDirectly = (bool)loadArgs["allowAdrbackCancelDirectly"];
             _shownTime = Time.unscaledTime;
         }
 
@@ -36,7 +36,7 @@ namespace SelbeRix.UI
 
         private void OnAndroidBack()
         {
-            if (_allowAdrbackCancelDirectly || CancelTimePassed())
+            if (_allowAndroidBackCancelDirectly || CancelTimePassed())
                 this.viewManager.HideLoadingBar();
         }
 

@@ -239,11 +239,10 @@ namespace SelbeRix.UI
             {
                 // Takes the first template whose name matches; when no name matches the result is
                 // null, and callers that read its fields will then throw.
-                var findView = this.viewTemplates.Find(
+                return this.viewTemplates.Find(
                     (ViewTemplate tmpl) => {
                         return tmpl.name == tmplName;
                     });
-                return findView;
             }
         }
         private ViewTemplate ViewTemplateOf(UIViewBase view)
@@ -459,7 +458,7 @@ namespace SelbeRix.UI
 
             if (nextAnim != null && !string.IsNullOrEmpty(this._enterEffectTag))
             {
-                nextAnim?.Play(this._enterEffectTag, () =>
+                nextAnim.Play(this._enterEffectTag, () =>
                 {
                     nextCompleted = true;
                     if (currCompleted && nextCompleted)
@@ -638,18 +637,18 @@ namespace SelbeRix.UI
             return null;
         }
 
-        private void AddDialogGroup(PopupViewGroup dgg)
+        private void AddDialogGroup(PopupViewGroup dlgGroup)
         {
-            this.dialogList.Add(dgg);
+            this.dialogList.Add(dlgGroup);
             // OrderBy is a stable sort, so a new dialog goes after existing ones that have the
             // same sortingOrder.
             this.dialogList =
                 this.dialogList.OrderBy((PopupViewGroup group) => group.sortingOrder).ToList();
         }
 
-        private void RemoveDialogGroup(PopupViewGroup dgg)
+        private void RemoveDialogGroup(PopupViewGroup dlgGroup)
         {
-            this.dialogList.Remove(dgg);
+            this.dialogList.Remove(dlgGroup);
         }
 
         private void SortPopupViews(bool sortDialogOverlay = false)
@@ -662,14 +661,12 @@ namespace SelbeRix.UI
             var sortingChildren = new List<RectTransform>();
             for (int i = 0; i < this.dialogList.Count; i ++)
             {
-                var sortingOrder = this.dialogList[i].sortingOrder;
-                sortingOrders.Add(sortingOrder);
+                sortingOrders.Add(this.dialogList[i].sortingOrder);
                 sortingChildren.Add(dialogList[i].view.rectTransform);
             }
             for (int i = 0; i < this.hudList.Count; i ++)
             {
-                var sortingOrder = hudList[i].sortingOrder;
-                sortingOrders.Add(sortingOrder);
+                sortingOrders.Add(hudList[i].sortingOrder);
                 sortingChildren.Add(hudList[i].view.rectTransform);
             }
             this._popupSorter.SetSortingOrders(sortingChildren.ToArray(), sortingOrders.ToArray());
@@ -1001,16 +998,16 @@ namespace SelbeRix.UI
 
         private List<PopupViewGroup> hudList = new List<PopupViewGroup>();
 
-        private void AddHudGroup(PopupViewGroup hgg)
+        private void AddHudGroup(PopupViewGroup hudGroup)
         {
-            this.hudList.Add(hgg);
+            this.hudList.Add(hudGroup);
             this.hudList =
                 this.hudList.OrderBy((PopupViewGroup group) => group.sortingOrder).ToList();
         }
 
-        private void RemoveHudGroup(PopupViewGroup hgg)
+        private void RemoveHudGroup(PopupViewGroup hudGroup)
         {
-            this.hudList.Remove(hgg);
+            this.hudList.Remove(hudGroup);
         }
 
         private int HudIndexOf(string name)
