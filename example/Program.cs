@@ -1,5 +1,5 @@
 // Plays the host's part: builds the game's scene as Unity would, runs frames on the Unity
-// stand-in, plays through the jobs of each part and prints what happened.
+// stand-in, plays through each part and prints what happened.
 using System;
 using System.Collections.Generic;
 using System.Linq;
